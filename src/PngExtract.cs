@@ -58,13 +58,13 @@ class PngExtract
             byte[] FileData = IsolateBytes(data, FindPos, EndPos);
 
             // Generate a filename based on FindPos and EndPos
-            String temp;
+            String FileName;
             // The range is end-exclusive: a header at 0x10 with its end marker at 0x50 gives
             // EndPos 0x58 and the name "0x10 to 0x58.png".
-            temp = "0x" + FindPos.ToString("x").ToUpper() + " to 0x" + 
+            FileName = "0x" + FindPos.ToString("x").ToUpper() + " to 0x" + 
                 EndPos.ToString("x").ToUpper() + "." + ext;
-            Console.WriteLine("Extracting: " + temp);
-            File.WriteAllBytes(Path.Combine(path, temp), FileData);
+            Console.WriteLine("Extracting: " + FileName);
+            File.WriteAllBytes(Path.Combine(path, FileName), FileData);
         }
     }
 
